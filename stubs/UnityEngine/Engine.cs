@@ -55,6 +55,7 @@ namespace UnityEngine
                 if ((object)r.owner != null && !r.owner.gameObject) routines.Remove(r);
                 else if (routines.Contains(r) && frame > r.frame && clock >= r.due) Step(r);
             down.Clear();
+            Debug.EndFrame();
             if (pending == null) return;
             foreach (GameObject g in roots.ToArray()) Kill(g);
             loaded = pending;
@@ -153,9 +154,22 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => Engine.down.Contains(key);
     }
 
+    // Like the console's Collapse: a message logged in this frame or the one before is not printed again.
     public static class Debug
     {
-        public static void Log(object message) => Console.WriteLine(message);
+        static HashSet<string> before = new HashSet<string>(), now = new HashSet<string>();
+
+        public static void Log(object message)
+        {
+            string text = "" + message;
+            if (now.Add(text) && !before.Contains(text)) Console.WriteLine(text);
+        }
+
+        internal static void EndFrame()
+        {
+            before = now;
+            now = new HashSet<string>();
+        }
     }
 
     public static class Application

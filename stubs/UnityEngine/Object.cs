@@ -96,6 +96,7 @@ namespace UnityEngine
         internal Component Add(Component c)
         {
             c.gameObject = this;
+            c.name = name;
             comps.Add(c);
             Transform root = transform;
             while (root.up != null) root = root.up;
