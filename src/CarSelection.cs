@@ -79,8 +79,8 @@ public class CarSelection : MonoBehaviour
         saveGameData();
 
         TotalCoin.text = totalCoins + "";
-        carButton1 = GameObject.Find("Next").GetComponent<Button>();
-        carButton2 = GameObject.Find("Prev").GetComponent<Button>();
+        carButton1 = GameObject.Find("Prev").GetComponent<Button>();
+        carButton2 = GameObject.Find("Next").GetComponent<Button>();
 
         // A missing "car" key reads as 0, which is not a valid car, so it falls back to car 1
         // before it is used as carNumber.
@@ -111,6 +111,7 @@ public class CarSelection : MonoBehaviour
         {
             loader.LoadLevel("MainMenu");
         }
+        changeStat();
     }
 
     void saveGameData() {
@@ -337,7 +338,7 @@ public class CarSelection : MonoBehaviour
     }
     public void storeBttn()
     {
-
+        storePanel.SetActive(true);
     }
 
 

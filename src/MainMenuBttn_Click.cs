@@ -48,6 +48,7 @@ public class MainMenuBttn_Click : MonoBehaviour
                 PlayerPrefs.SetInt("avatar1", 1);
                 PlayerPrefs.SetInt("AVATAR", 1);
                 PlayerPrefs.SetInt("soundOnOff", 0);
+                PlayerPrefs.SetFloat("VolumeLevel", DefaultVolumeLevel);
             }
 
 
