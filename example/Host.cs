@@ -39,7 +39,7 @@ public static partial class Host
             switch (w.FirstOrDefault())
             {
                 case "wait":
-                    for (int i = (int)Math.Round(Number(w[1]) / 0.02); i > 0 && !Engine.Quitting; i--) Engine.Frame();
+                    for (int i = (int)Math.Round(Number(w[1]) / 0.02); i > 0; i--) Engine.Frame();
                     break;
                 case "click": Click(w[1]); Settle(); break;
                 case "slide": Slide(w[1], Number(w[2])); Settle(); break;
