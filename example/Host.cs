@@ -1,7 +1,6 @@
 // The host: does the engine's part for the scripts in src/. It builds the scenes (Scenes.cs), runs
 // the frames and takes the player's commands, one a line, from standard input.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;

@@ -1,6 +1,5 @@
 // The host's scenes and level prefabs, built in code as Unity would load them: every object and
 // field that the scripts use, each button wired to its public handler. Art is a blank placeholder.
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
