@@ -72,7 +72,7 @@ public class AIBehave : MonoBehaviour
 	
 	void Sit()
 	{
-		if(sitOne == false)
+		if(sitOne == false || walkIn == false)
 		{
 			if(walkIn == true)
 			{

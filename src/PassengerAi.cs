@@ -57,7 +57,7 @@ public class PassengerAi : MonoBehaviour
             for (int i = 0; i < Human.Length; i++)
             {
                 // Each rider's Riding coroutine is stopped before they are sent to posOut.
-                StopCoroutine(Human[i].transform.GetComponent<AIBehave>().Riding());
+                Human[i].transform.GetComponent<AIBehave>().StopAllCoroutines();
                 Human[i].transform.GetComponent<AIBehave>().Target = posOut[i].transform;
                 Human[i].transform.GetComponent<AIBehave>().canWalk = true;
                 Human[i].transform.GetComponent<AIBehave>().walkIn = false;

@@ -32,8 +32,6 @@ public class SpeedTracker : MonoBehaviour
         speedbycontrol = Manager.speedbycontrol;
         Notify = Manager.ChangeTrackNotification;
         Cart = GameManager.Player.transform.GetChild(0).GetComponent<Rigidbody>();
-        StartCoroutine(SpeedTrack());
-
         // A limit of 0 means no limit; with both set, the ideal is their midpoint, e.g. 40 and 60
         // give 50.
         if (Max_Cart_Speed != 0 && Min_Cart_Speed!=0)
@@ -50,6 +48,7 @@ public class SpeedTracker : MonoBehaviour
         }
 
         Derail = false;
+        StartCoroutine(SpeedTrack());
 
 
 

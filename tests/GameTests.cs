@@ -312,7 +312,9 @@ public class GameTests
         int time = int.Parse(Text("TimeScore").Split(' ')[1]);
         Assert.Equal("Score: " + (500 + 10 * time), Text("Score"));
         Assert.Equal((200 + 10 * time, 1), (Pref("Coin"), Pref("LevelCompleted")));
-        Assert.Equal("Exit1", Find("Passenger1").GetComponent<AIBehave>().Target.name);
+        // Riders leave the cart at the end: off their seats, onto the exit spots.
+        AIBehave rider = Find("Passenger1").GetComponent<AIBehave>();
+        Assert.Equal(("Exit1", "Station"), (rider.Target.name, rider.transform.parent.name));
         Do("click Next");
         Assert.Equal(("Level", 2), (Scene, Pref("CurrentLevel")));
     }

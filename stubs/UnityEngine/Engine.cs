@@ -127,6 +127,7 @@ namespace UnityEngine
         }
 
         internal static void Stop(IEnumerator body) => routines.RemoveAll(r => r.body == body);
+        internal static void StopAll(MonoBehaviour owner) => routines.RemoveAll(r => ReferenceEquals(r.owner, owner));
 
         internal static IEnumerator After(float seconds, Action action)
         {
