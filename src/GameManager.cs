@@ -16,7 +16,7 @@ public class GameManager : MonoBehaviour {
 	public Transform PosOfTrack;
 	
 	public GameObject[] UI;
-	private int[] tempObj;
+	private int[] activePanels;
 	
 	//Game state checker
 	public static bool GameStart, GameFinish;
@@ -66,8 +66,8 @@ public class GameManager : MonoBehaviour {
 		GameFinish = false;
 		
 		
-		tempObj = new int[1];
-		SetActiveItem(tempObj);
+		activePanels = new int[1];
+		SetActiveItem(activePanels);
 		
 		PlayerPrefs.SetInt("parkcount", 0);
 		
@@ -80,7 +80,7 @@ public class GameManager : MonoBehaviour {
 		
 		StartCoroutine(loadAssests());
         soundhandler = this.transform.GetComponent<soundControll>();
-        soundhandler.sound_();
+        soundhandler.playSound();
     }
 	
 	
@@ -125,12 +125,12 @@ public class GameManager : MonoBehaviour {
 		yield return new WaitForSeconds(5);
 		AI = (PassengerAi)FindObjectOfType(typeof(PassengerAi));
 		AI.Closecart();
-		tempObj = new int[2];
+		activePanels = new int[2];
 		
-		tempObj[0] = 0;
-		tempObj[1] = 1;
+		activePanels[0] = 0;
+		activePanels[1] = 1;
 		
-		SetActiveItem(tempObj);
+		SetActiveItem(activePanels);
 		
 		GameStart = true;
 		// levelTimer has one row, indexed by level, plus 15 seconds of margin. Level 1 gets 60 +
@@ -162,7 +162,7 @@ public class GameManager : MonoBehaviour {
 	public void SwitchTrack()
 	{
 		
-		if ((bool)Player) {
+		if (Player) {
 			
 			// A negative value picks branch 0 and a positive one picks branch 1. Zero leaves the
 			// track unchanged.
@@ -211,21 +211,21 @@ public class GameManager : MonoBehaviour {
 
 		Ad.ShowInterstitial ();
 		Time.timeScale = 0;
-		tempObj = new int[1];
-		tempObj[0] = 6;
+		activePanels = new int[1];
+		activePanels[0] = 6;
 		
-		SetActiveItem(tempObj);
+		SetActiveItem(activePanels);
         soundhandler.muteSound();
 
     }
     public void Resume()
 	{
 		Time.timeScale = 1;
-		tempObj = new int[2];
-		tempObj[0] = 0;
-		tempObj[1] = 1;
+		activePanels = new int[2];
+		activePanels[0] = 0;
+		activePanels[1] = 1;
 		
-		SetActiveItem(tempObj);
+		SetActiveItem(activePanels);
         soundhandler.muteSound();
         // A new interstitial is requested here because one was shown on pause.
         Ad.RequestInterstitial ();
@@ -251,18 +251,18 @@ public class GameManager : MonoBehaviour {
 			UI[2].transform.GetChild(0).GetChild(1).GetChild(0).GetComponent<Text>().text = "CHANGE TRACK BEFORE ITS TOO LATE";
 		}
 
-		StartCoroutine(LF());
+		StartCoroutine(ShowFailedPanel());
 	}
 
-	IEnumerator LF()
+	IEnumerator ShowFailedPanel()
 	{		
 		yield return new WaitForSeconds(3);
 		
-		tempObj = new int[1];
+		activePanels = new int[1];
 		
-		tempObj[0] = 2;
+		activePanels[0] = 2;
 		
-		SetActiveItem(tempObj);
+		SetActiveItem(activePanels);
 		
 		Time.timeScale = 0;
 		GameStart = false;
@@ -285,11 +285,11 @@ public class GameManager : MonoBehaviour {
 		
 		yield return new WaitForSeconds(5);
 		
-		tempObj = new int[1];
+		activePanels = new int[1];
 		
-		tempObj[0] = 4;
+		activePanels[0] = 4;
 		
-		SetActiveItem(tempObj);
+		SetActiveItem(activePanels);
 		
 		
 		GameStart = false;
@@ -306,13 +306,13 @@ public class GameManager : MonoBehaviour {
 		
 		PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt ("Coin") + TotalCoin);
 		
-		int _currentLevel = PlayerPrefs.GetInt ("LevelCompleted");
+		int levelsCompleted = PlayerPrefs.GetInt ("LevelCompleted");
 		
 		// Only finishing the next unplayed level unlocks another, and never beyond 20. Replays
 		// change nothing.
-		if(_currentLevel + 1 == CurrentLevel && CurrentLevel < 20)
+		if(levelsCompleted + 1 == CurrentLevel && CurrentLevel < 20)
 		{
-			PlayerPrefs.SetInt ("LevelCompleted", _currentLevel + 1);
+			PlayerPrefs.SetInt ("LevelCompleted", levelsCompleted + 1);
 		}
 
 		Ad.ShowInterstitial ();
@@ -325,8 +325,8 @@ public class GameManager : MonoBehaviour {
 	public void noControl()
 	{
 		
-		tempObj = new int[1];
-		SetActiveItem(tempObj);
+		activePanels = new int[1];
+		SetActiveItem(activePanels);
 		
 		UI[1].transform.GetChild(0).GetComponent<Slider>().value = 0;
 	}
@@ -335,10 +335,10 @@ public class GameManager : MonoBehaviour {
 	public void TimeUp()
 	{
 		
-		tempObj = new int[1];
+		activePanels = new int[1];
 		
-		tempObj[0] = 3;
-		SetActiveItem(tempObj);
+		activePanels[0] = 3;
+		SetActiveItem(activePanels);
 		UI[1].transform.GetChild(0).GetComponent<Slider>().value = 0;
 		Ad.ShowInterstitial ();
 
@@ -360,11 +360,11 @@ public class GameManager : MonoBehaviour {
 			
 			stopper.transform.GetComponent<Animator>().enabled = true;
 			
-			tempObj = new int[2]; 
-			tempObj[0] = 0;
-			tempObj[1] = 1;
+			activePanels = new int[2]; 
+			activePanels[0] = 0;
+			activePanels[1] = 1;
 			
-			SetActiveItem(tempObj);
+			SetActiveItem(activePanels);
 			
 			ParkingAreas.transform.GetChild(ParkingAreaCovered).gameObject.SetActive(true);
 			
@@ -386,7 +386,7 @@ public class GameManager : MonoBehaviour {
 	/// panel 0 only. The indices used are 0 and 1 for driving, 2 for failure, 3 for time up, 4 for
 	/// completion and 6 for pause.
 	/// </summary>
-	public void SetActiveItem(int[] obj)
+	public void SetActiveItem(int[] panels)
 	{
 		for(int i = 0; i < UI.Length; i++)
 		{
@@ -395,9 +395,9 @@ public class GameManager : MonoBehaviour {
 				UI[i].SetActive(false);
 			}
 			
-			for(int j = 0; j < obj.Length; j++)
+			for(int j = 0; j < panels.Length; j++)
 			{
-				if(obj[j] == i)
+				if(panels[j] == i)
 				{
 					UI[i].SetActive(true);
 				}

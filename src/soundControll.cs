@@ -6,7 +6,7 @@ using UnityEngine;
 public class soundControll : MonoBehaviour
 {
     // Applies the saved setting as the other scenes do (0 is sound on) and starts the level's sound.
-    public void sound_()
+    public void playSound()
     {
         if (PlayerPrefs.GetInt("soundOnOff") == 0) { if (AudioListener.pause) { AudioListener.pause = false; } }
         GetComponent<AudioSource>().Play();
