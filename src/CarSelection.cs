@@ -15,7 +15,7 @@ public class CarSelection : MonoBehaviour
     public float smooth;
 
     /// <summary>
-    /// carNumber is 1-based (1 to 4) and is used directly as an index into iconOnOff and price,
+    /// carNumber is 1-based (1 to 4) and is used directly as an index into carOwned and price,
     /// whose slot 0 goes unused.
     /// </summary>
     public static string player_car;
@@ -31,19 +31,19 @@ public class CarSelection : MonoBehaviour
     public GameObject[] BuyText;
 
     Vector3 newPosition;
-    Button carButton1;
-    Button carButton2;
+    Button prevButton;
+    Button nextButton;
     Button carButton3;
 
     int totalCoins;
     /// <summary>
     /// Owned flags per car, indexed by carNumber; slots 1 to 4 are overwritten from PlayerPrefs by
-    /// saveGameData before every lock check.
+    /// loadOwnedCars before every lock check.
     /// </summary>
-    int[] iconOnOff = { 0, 1, 1, 1, 1, 1 };
+    int[] carOwned = { 0, 1, 1, 1, 1, 1 };
     /// <summary>
-    /// Price per car by carNumber, so car 1 and car 2 cost 0, car 3 costs 1000 and car 4 costs
-    /// 2000; the 3000 entry is never reached.
+    /// Price per car by carNumber, so car 1 costs 0, car 2 costs 1000, car 3 costs 2000 and car 4
+    /// costs 3000.
     /// </summary>
     int[] price = { 0, 0, 1000, 2000, 3000 };
 
@@ -72,15 +72,15 @@ public class CarSelection : MonoBehaviour
         Time.timeScale = 1;
 
         Bow_Avatar = 1;
-        // Read before saveGameData and Equip so the coin label and buy checks start from the
+        // Read before loadOwnedCars and Equip so the coin label and buy checks start from the
         // stored balance.
         totalCoins = PlayerPrefs.GetInt("Coin");
 
-        saveGameData();
+        loadOwnedCars();
 
         TotalCoin.text = totalCoins + "";
-        carButton1 = GameObject.Find("Prev").GetComponent<Button>();
-        carButton2 = GameObject.Find("Next").GetComponent<Button>();
+        prevButton = GameObject.Find("Prev").GetComponent<Button>();
+        nextButton = GameObject.Find("Next").GetComponent<Button>();
 
         // A missing "car" key reads as 0, which is not a valid car, so it falls back to car 1
         // before it is used as carNumber.
@@ -114,33 +114,24 @@ public class CarSelection : MonoBehaviour
         changeStat();
     }
 
-    void saveGameData() {
-        int _car1 = PlayerPrefs.GetInt("car1");
-        int _car2 = PlayerPrefs.GetInt("car2");
-        int _car3 = PlayerPrefs.GetInt("car3");
-        int _car4 = PlayerPrefs.GetInt("car4");
-
-        iconOnOff[1] = _car1;
-        iconOnOff[2] = _car2;
-        iconOnOff[3] = _car3;
-        iconOnOff[4] = _car4;
+    void loadOwnedCars() {
+        carOwned[1] = PlayerPrefs.GetInt("car1");
+        carOwned[2] = PlayerPrefs.GetInt("car2");
+        carOwned[3] = PlayerPrefs.GetInt("car3");
+        carOwned[4] = PlayerPrefs.GetInt("car4");
     }
 
     void changeStat()
     {
-        float _specs1;
         // Each call moves a bar only a deltaTime fraction of the way to its target, so it has to
         // run every frame to ease toward it.
-        _specs1 = Mathf.Lerp(specs[0].rectTransform.sizeDelta.x, specsSize[carNumber - 1, 0], 1 * Time.deltaTime);
+        float _specs1 = Mathf.Lerp(specs[0].rectTransform.sizeDelta.x, specsSize[carNumber - 1, 0], 1 * Time.deltaTime);
 
-        float _specs2;
-        _specs2 = Mathf.Lerp(specs[1].rectTransform.sizeDelta.x, specsSize[carNumber - 1, 1], 1 * Time.deltaTime);
+        float _specs2 = Mathf.Lerp(specs[1].rectTransform.sizeDelta.x, specsSize[carNumber - 1, 1], 1 * Time.deltaTime);
 
-        float _specs3;
-        _specs3 = Mathf.Lerp(specs[2].rectTransform.sizeDelta.x, specsSize[carNumber - 1, 2], 1 * Time.deltaTime);
+        float _specs3 = Mathf.Lerp(specs[2].rectTransform.sizeDelta.x, specsSize[carNumber - 1, 2], 1 * Time.deltaTime);
 
-        float _specs4;
-        _specs4 = Mathf.Lerp(specs[3].rectTransform.sizeDelta.x, specsSize[carNumber - 1, 3], 1 * Time.deltaTime);
+        float _specs4 = Mathf.Lerp(specs[3].rectTransform.sizeDelta.x, specsSize[carNumber - 1, 3], 1 * Time.deltaTime);
 
         specs[0].rectTransform.sizeDelta = new Vector2(_specs1, specs[0].rectTransform.sizeDelta.y);
         specs[1].rectTransform.sizeDelta = new Vector2(_specs2, specs[1].rectTransform.sizeDelta.y);
@@ -187,7 +178,7 @@ public class CarSelection : MonoBehaviour
     {
         if (carNumber == 1)
         {
-            if (iconOnOff[carNumber] == 1)
+            if (carOwned[carNumber] == 1)
             {
                 PlayerPrefs.SetInt("car", 1);
             }
@@ -195,7 +186,7 @@ public class CarSelection : MonoBehaviour
 
         if (carNumber == 2)
         {
-            if (iconOnOff[carNumber] == 1)
+            if (carOwned[carNumber] == 1)
             {
                 PlayerPrefs.SetInt("car", 2);
             }
@@ -203,14 +194,14 @@ public class CarSelection : MonoBehaviour
 
         if (carNumber == 3)
         {
-            if (iconOnOff[carNumber] == 1)
+            if (carOwned[carNumber] == 1)
             {
                 PlayerPrefs.SetInt("car", 3);
             }
         }
         if (carNumber == 4)
         {
-            if (iconOnOff[carNumber] == 1)
+            if (carOwned[carNumber] == 1)
             {
                 PlayerPrefs.SetInt("car", 4);
             }
@@ -224,7 +215,7 @@ public class CarSelection : MonoBehaviour
     /// </summary>
     public void Buy_bttn()
     {
-        // Car 1 and car 2 cost 0, so buying them always succeeds and only sets the owned flag.
+        // Car 1 costs 0, so buying it always succeeds and only sets the owned flag.
         if (totalCoins >= price[carNumber])
         {
             remainingCoin = totalCoins - price[carNumber];
@@ -277,24 +268,24 @@ public class CarSelection : MonoBehaviour
     {
         if (carNumber == 1)
         {
-            carButton1.interactable = false;
-            carButton2.interactable = true;
+            prevButton.interactable = false;
+            nextButton.interactable = true;
         }
 
         if (carNumber == 2)
         {
-            carButton1.interactable = true;
-            carButton2.interactable = true;
+            prevButton.interactable = true;
+            nextButton.interactable = true;
         }
         if (carNumber == 3)
         {
-            carButton1.interactable = true;
-            carButton2.interactable = true;
+            prevButton.interactable = true;
+            nextButton.interactable = true;
         }
         if (carNumber == 4)
         {
-            carButton1.interactable = true;
-            carButton2.interactable = false;
+            prevButton.interactable = true;
+            nextButton.interactable = false;
         }
         // The bow array is 0-based, hence carNumber - 1 (car 1 shows bow[0]).
         Bow_Image.overrideSprite = bow[carNumber - 1];
@@ -304,14 +295,14 @@ public class CarSelection : MonoBehaviour
 
         // Owned flags are reloaded here so a purchase made just before shows up as unlocked
         // straight away.
-        saveGameData();
-        if (iconOnOff[carNumber] == 1)
+        loadOwnedCars();
+        if (carOwned[carNumber] == 1)
         {
             lockIcon[0].enabled = false;
             buy.interactable = false;
 
-            BuyText[0].transform.parent.transform.gameObject.SetActive(false);
-            CostText[0].transform.parent.transform.gameObject.SetActive(false);
+            BuyText[0].transform.parent.gameObject.SetActive(false);
+            CostText[0].transform.parent.gameObject.SetActive(false);
 
             // The equip button is disabled and reads EQUIPPED only for the car saved under "car".
             if (PlayerPrefs.GetInt("car") == carNumber)
@@ -327,11 +318,11 @@ public class CarSelection : MonoBehaviour
         }
         else
         {
-            CostText[0].transform.parent.transform.gameObject.SetActive(true);
+            CostText[0].transform.parent.gameObject.SetActive(true);
             CostText[0].GetComponent<Text>().text = price[carNumber] + "";
             lockIcon[0].enabled = true;
             buy.interactable = true;
-            BuyText[0].transform.parent.transform.gameObject.SetActive(true);
+            BuyText[0].transform.parent.gameObject.SetActive(true);
             equibttn.interactable = false;
             equibttn.GetComponentInChildren<Text>().text = "EQUIP";
         }
