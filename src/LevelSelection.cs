@@ -12,11 +12,11 @@ public class LevelSelection : MonoBehaviour
 {
     public Image btnContainer;
 
-    int LevelNumber;
+    int pageIndex;
 
     int player_name;
 
-    int btnLength;
+    int levelsCompleted;
 
     public static int LevelCompleted;
     int bttnCount;
@@ -31,9 +31,9 @@ public class LevelSelection : MonoBehaviour
 
         if (PlayerPrefs.GetInt("soundOnOff") == 0) { if (AudioListener.pause) { AudioListener.pause = false; } }
         // The count of finished levels; with 0, only the first button (index 0) is unlocked.
-        btnLength = PlayerPrefs.GetInt("LevelCompleted");
+        levelsCompleted = PlayerPrefs.GetInt("LevelCompleted");
 
-        Debug.Log(btnLength);
+        Debug.Log(levelsCompleted);
 
         GetComponent<AudioSource>().volume = PlayerPrefs.GetFloat("VolumeLevel");
         GetComponent<AudioSource>().enabled = true;
@@ -42,7 +42,7 @@ public class LevelSelection : MonoBehaviour
         // start hidden because page one shows only the first 10.
         for (int i = 0; i < btnContainer.gameObject.transform.childCount; i++)
         {
-            btnContainer.gameObject.transform.GetChild(i).transform.GetChild(0).GetComponent<Text>().text = "" + (i + 1);
+            btnContainer.gameObject.transform.GetChild(i).GetChild(0).GetComponent<Text>().text = "" + (i + 1);
 
             if (i != 0)
             {
@@ -56,7 +56,7 @@ public class LevelSelection : MonoBehaviour
 
             // This comes after the i != 0 lock so that unlocked levels are enabled again, e.g. a
             // count of 3 enables buttons 0 to 3.
-            if (btnLength >= i)
+            if (levelsCompleted >= i)
             {
                 btnContainer.gameObject.transform.GetChild(i).GetComponent<Button>().interactable = true;
             }
@@ -69,20 +69,20 @@ public class LevelSelection : MonoBehaviour
     /// Page 1 shows children 0 to 9 and page 2 shows children 10 and up; any other value hides them
     /// all.
     /// </summary>
-    void levelBttn(int level)
+    void showPage(int page)
     {
         for (int i = 0; i < btnContainer.gameObject.transform.childCount; i++)
         {
 
             btnContainer.gameObject.transform.GetChild(i).gameObject.SetActive(false);
-            if (level == 1)
+            if (page == 1)
             {
                 if (i < 10)
                 {
                     btnContainer.gameObject.transform.GetChild(i).gameObject.SetActive(true);
                 }
             }
-            else if (level == 2)
+            else if (page == 2)
             {
                 if (i >= 10)
                 {
@@ -101,17 +101,17 @@ public class LevelSelection : MonoBehaviour
     }
 
     /// <summary>
-    /// LevelNumber is the page index, kept at 0 or 1; bttn[0] and bttn[1] are the back and forward
+    /// pageIndex is kept at 0 or 1; bttn[0] and bttn[1] are the back and forward
     /// arrows.
     /// </summary>
     public void left_bttn()
     {
-        if (LevelNumber > 0)
+        if (pageIndex > 0)
         {
             click.Play();
-            LevelNumber--;
+            pageIndex--;
 
-            levelBttn(1);
+            showPage(1);
             bttn[1].interactable = true;
             bttn[0].interactable = false;
         }
@@ -119,13 +119,13 @@ public class LevelSelection : MonoBehaviour
 
     public void right_bttn()
     {
-        if (LevelNumber < 1)
+        if (pageIndex < 1)
         {
             click.Play();
-            LevelNumber++;
+            pageIndex++;
 
 
-            levelBttn(2);
+            showPage(2);
             bttn[1].interactable = false;
             bttn[0].interactable = true;
         }
