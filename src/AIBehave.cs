@@ -9,7 +9,7 @@ public class AIBehave : MonoBehaviour
 	
 	[HideInInspector] public bool walkIn;
 	private Animation anim;
-	private bool sitOne;
+	private bool seated;
 	private Transform realParent;
 	private Transform player;
 	
@@ -21,11 +21,11 @@ public class AIBehave : MonoBehaviour
 	void Start ()
 	{
 		walkIn = true;
-		sitOne = false;
+		seated = false;
 		anim = transform.GetComponent<Animation>();
 		realParent = transform.parent;
 		AI = (PassengerAi)FindObjectOfType(typeof(PassengerAi));
-		player = GameManager.Player.transform.GetChild(0).transform;
+		player = GameManager.Player.transform.GetChild(0);
 	}
 	
 	/// <summary>
@@ -34,7 +34,7 @@ public class AIBehave : MonoBehaviour
 	/// </summary>
 	void Update ()
 	{
-		if (canWalk == false && sitOne == true && walkIn == true)
+		if (canWalk == false && seated == true && walkIn == true)
 		{
 			if(anim.IsPlaying("handfly") == false)
 			{
@@ -47,7 +47,7 @@ public class AIBehave : MonoBehaviour
 		{
 			anim.CrossFade("walk");
 			transform.position = Vector3.MoveTowards(transform.position, Target.position, 1 * Time.deltaTime);
-			transform.LookAt(Target.transform);
+			transform.LookAt(Target);
 			
 			dist = Vector3.Distance(Target.position, transform.position);
 			
@@ -72,11 +72,11 @@ public class AIBehave : MonoBehaviour
 	
 	void Sit()
 	{
-		if(sitOne == false || walkIn == false)
+		if(seated == false || walkIn == false)
 		{
 			if(walkIn == true)
 			{
-				sitOne = true;
+				seated = true;
 				anim.CrossFade("sitting");
 				// Parenting to the seat makes the passenger move with the car.
 				transform.parent = Target;
@@ -99,9 +99,9 @@ public class AIBehave : MonoBehaviour
 		// 5 and 7 change nothing, so sounds keep playing or stay stopped.
 		yield return new WaitForSeconds(Random.RandomRange(1f, 2f));
 		
-			Vector3 vv = player.GetComponent<Rigidbody>().velocity;
+			Vector3 velocity = player.GetComponent<Rigidbody>().velocity;
 		
-			if(vv.magnitude > 7)
+			if(velocity.magnitude > 7)
 			{
 				anim["handfly"].speed = 1;
 				anim.CrossFade("handfly");

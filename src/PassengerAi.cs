@@ -88,7 +88,7 @@ public class PassengerAi : MonoBehaviour
             {
                 cartbelt[i].SetBool("Open", false);
                 // The camera goes back to the cart body, the first child of the player.
-                cam.SetTarget(GameManager.Player.transform.GetChild(0).transform);
+                cam.SetTarget(GameManager.Player.transform.GetChild(0));
             }
         }
     }
