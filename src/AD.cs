@@ -68,10 +68,10 @@ public class AD : MonoBehaviour
 	
 	public void RequestInterstitial()
 	{
-		string random = PlayerPrefs.GetString ("ADname");
+		string partner = PlayerPrefs.GetString ("ADname");
 
 		string adId;
-		if (random == "PartnerA") 
+		if (partner == "PartnerA") 
 		{
 			adId = "INSERT_INTERSTITIAL_AD_UNIT_ID_A_HERE";
 		} 
@@ -135,9 +135,9 @@ public class AD : MonoBehaviour
 			interstitial.Show();
 
 
-			string random = PlayerPrefs.GetString ("ADname");
+			string partner = PlayerPrefs.GetString ("ADname");
 
-			if (random == "PartnerA") 
+			if (partner == "PartnerA") 
 			{
 				PlayerPrefs.SetString ("ADname", "PartnerB");
 			} 
@@ -250,9 +250,7 @@ public class AD : MonoBehaviour
 	
 	public void HandleRewardBasedVideoRewarded(object sender, Reward args)
 	{
-		string type = args.Type;
-		double amount = args.Amount;
-		MonoBehaviour.print("HandleRewardBasedVideoRewarded event received for " + amount.ToString() + " " + type);
+		MonoBehaviour.print("HandleRewardBasedVideoRewarded event received for " + args.Amount + " " + args.Type);
 	}
 	
 	public void HandleRewardBasedVideoLeftApplication(object sender, EventArgs args)

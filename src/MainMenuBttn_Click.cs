@@ -33,8 +33,7 @@ public class MainMenuBttn_Click : MonoBehaviour
 
             // The string "True" marks defaults already written; any other value, including a
             // cleared store, writes them again.
-            string _isLoginOnce = PlayerPrefs.GetString("_isLoginOnce");
-            if (_isLoginOnce != "True")
+            if (PlayerPrefs.GetString("_isLoginOnce") != "True")
             {
 
                 PlayerPrefs.SetString("_isLoginOnce", "True");
