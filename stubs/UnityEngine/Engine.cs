@@ -81,7 +81,7 @@ namespace UnityEngine
             if (o is GameObject g)
             {
                 foreach (Transform k in g.transform.kids.ToArray()) Kill(k.gameObject);
-                if (g.transform.up == null) roots.Remove(g); else g.transform.up.kids.Remove(g.transform);
+                if (g.transform.parentTransform == null) roots.Remove(g); else g.transform.parentTransform.kids.Remove(g.transform);
                 foreach (Component c in g.comps) c.destroyed = true;
             }
             o.destroyed = true;

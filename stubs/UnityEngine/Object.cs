@@ -46,7 +46,7 @@ namespace UnityEngine
             g.SetActive(source.activeSelf);
             map[source] = g;
             map[source.transform] = g.transform;
-            g.transform.up = parent;
+            g.transform.parentTransform = parent;
             if ((object)parent != null) parent.kids.Add(g.transform);
             g.transform.local = source.transform.local;
             g.transform.localRot = source.transform.localRot;
@@ -88,7 +88,7 @@ namespace UnityEngine
         }
 
         public bool activeSelf => active;
-        public bool activeInHierarchy => active && (transform.up == null || transform.up.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => active && (transform.parentTransform == null || transform.parentTransform.gameObject.activeInHierarchy);
         public void SetActive(bool value) => active = value;
 
         public T AddComponent<T>() where T : Component, new() => (T)Add(new T());
@@ -99,7 +99,7 @@ namespace UnityEngine
             c.name = name;
             comps.Add(c);
             Transform root = transform;
-            while (root.up != null) root = root.up;
+            while (root.parentTransform != null) root = root.parentTransform;
             if (Engine.roots.Contains(root.gameObject) && activeInHierarchy) Engine.Send(c, "Awake");
             return c;
         }
@@ -136,34 +136,34 @@ namespace UnityEngine
 
     public class Transform : Component
     {
-        internal Transform up;
+        internal Transform parentTransform;
         internal readonly List<Transform> kids = new List<Transform>();
         internal Vector3 local;
         internal Quaternion localRot = Quaternion.identity;
 
         public Vector3 position
         {
-            get => up == null ? local : up.position + up.rotation * local;
-            set => local = up == null ? value : Quaternion.Inverse(up.rotation) * (value - up.position);
+            get => parentTransform == null ? local : parentTransform.position + parentTransform.rotation * local;
+            set => local = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * (value - parentTransform.position);
         }
 
         public Quaternion rotation
         {
-            get => up == null ? localRot : up.rotation * localRot;
-            set => localRot = up == null ? value : Quaternion.Inverse(up.rotation) * value;
+            get => parentTransform == null ? localRot : parentTransform.rotation * localRot;
+            set => localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
         }
 
         // A new parent keeps the world position; an object without one is a root of the scene.
         public Transform parent
         {
-            get => up;
+            get => parentTransform;
             set
             {
                 Vector3 p = position;
                 Quaternion r = rotation;
-                if (up == null) Engine.roots.Remove(gameObject); else up.kids.Remove(this);
-                up = value;
-                if (up == null) Engine.roots.Add(gameObject); else up.kids.Add(this);
+                if (parentTransform == null) Engine.roots.Remove(gameObject); else parentTransform.kids.Remove(this);
+                parentTransform = value;
+                if (parentTransform == null) Engine.roots.Add(gameObject); else parentTransform.kids.Add(this);
                 position = p;
                 rotation = r;
             }
