@@ -126,7 +126,6 @@ namespace UnityEngine
             r.due = clock + (r.body.Current is WaitForSeconds w ? w.seconds - 1e-4 : 0);
         }
 
-        internal static void Stop(IEnumerator body) => routines.RemoveAll(r => r.body == body);
         internal static void StopAll(MonoBehaviour owner) => routines.RemoveAll(r => ReferenceEquals(r.owner, owner));
 
         internal static IEnumerator After(float seconds, Action action)

@@ -129,7 +129,6 @@ namespace UnityEngine
     {
         internal bool started;
         public void StartCoroutine(IEnumerator routine) => Engine.Run(this, routine);
-        public void StopCoroutine(IEnumerator routine) => Engine.Stop(routine);
         public void StopAllCoroutines() => Engine.StopAll(this);
         public static void print(object message) => Debug.Log(message);
     }
